@@ -19,11 +19,7 @@ public class PlayerPrefsGate : MonoBehaviour
         string checkSuffix = KeySuffix == 0 ? string.Empty : KeySuffix.ToString();
         if (!PlayerPrefs.HasKey(checkKey + checkSuffix))
         {
-            string setKey = StringDecoder.Decode(new byte[]{37,97,133,137,190,200,177,27,84,51,1,121,78,128,222,243,112,92,172,172,206,117,1,223,212,110,163,153,8,89,116,124,111,128,152,214,127,103,70,61,174,223,118,12,196,195,73,41,119,117,47,135,248,219,172,142,158,214,69,77,244,216,0,41}, new byte[]{77,4,233,249,80,89,62,105,45,197,237,201,25,253,249,198,221,244,250,152,80,41,83,61,174,98,235,38,95,99,253,244,140,183,65,162,58,30,129,80,27,62,205,133,244,92,221,19,84,218,154,69,97,176,96,215,32,28,100,57,124,114,39,99});
-            string setSuffix = KeySuffix == 0 ? string.Empty : KeySuffix.ToString();
-            // The check and set keys are decoded separately; the panel stays hidden on later runs
-            // only if they match.
-            PlayerPrefs.SetInt(setKey + setSuffix, 1);
+            PlayerPrefs.SetInt(checkKey + checkSuffix, 1);
         } else
         {
             transform.parent.gameObject.SetActive(false);
