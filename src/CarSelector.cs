@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarSelector : MonoBehaviour
+{
+    public bool IsSingleCarMode;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CarSelector2 : MonoBehaviour
+{
+    public void Awake()
+    {
+    }
+}
