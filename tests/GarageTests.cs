@@ -133,6 +133,7 @@ public class GarageTests : SceneTest
         PelakEditor editor = Get<PelakEditor>("PlateEditor");
         Assert.Equal("12", Get<InputField>("PlateInput1").text);
         editor.ChangeText1("77");
+        editor.ChangeText2("999");
         editor.Buy();
         Assert.Equal(28, showroom.Coins);
         editor.Buy();
@@ -141,7 +142,7 @@ public class GarageTests : SceneTest
         Program.Load();
         Assert.Equal(28, Get<CarShowroom>("Showroom").Coins);
         Assert.Equal("77", Get<PlateDisplay>("Plate0").PlateTexts[0].BaseText);
-        Assert.Equal("345", Get<PlateDisplay>("Plate0").PlateTexts[2].BaseText);
+        Assert.Equal("999", Get<PlateDisplay>("Plate0").PlateTexts[2].BaseText);
     }
 
     [Fact]
