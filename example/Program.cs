@@ -148,7 +148,7 @@ public static class Program
         {
             foreach (MethodInfo method in receiver.GetType().GetMethods().Where(m => m.Name == name).OrderBy(IsParams).ThenBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string))))
             {
-                if (TryConvert(method.GetParameters(), args, out object[] values))
+                if (TryConvert(method, args, out object[] values))
                 {
                     object result = method.Invoke(method.IsStatic ? null : receiver, values);
                     if (method.ReturnType != typeof(void))
@@ -168,10 +168,11 @@ public static class Program
         return parameters.Length > 0 && parameters[parameters.Length - 1].IsDefined(typeof(ParamArrayAttribute));
     }
 
-    static bool TryConvert(ParameterInfo[] parameters, string[] args, out object[] values)
+    static bool TryConvert(MethodInfo method, string[] args, out object[] values)
     {
+        ParameterInfo[] parameters = method.GetParameters();
         values = new object[parameters.Length];
-        bool expand = parameters.Length > 0 && parameters[parameters.Length - 1].IsDefined(typeof(ParamArrayAttribute));
+        bool expand = IsParams(method);
         if (expand ? args.Length < parameters.Length - 1 : args.Length != parameters.Length)
         {
             return false;

@@ -20,33 +20,28 @@ public class GarageTests : SceneTest
         Assert.Equal(" \u0661\u0662\u0645\ufe8e\ufee0\ufeb3", text.text);
     }
 
+    static float FieldOfViewAfter(string input)
+    {
+        Program.Run(input);
+        Program.Run("frame");
+        return Get<Camera>("MainCamera").fieldOfView;
+    }
+
     [Fact]
     public void WheelZoomsWhereTouchIsNotSupportedWithinBounds()
     {
         Program.Load();
-        Camera camera = Get<Camera>("MainCamera");
-        Program.Run("scroll 2");
-        Program.Run("frame");
-        Assert.Equal(90f, camera.fieldOfView, 3);
-        Program.Run("scroll 20");
-        Program.Run("frame");
-        Assert.Equal(179.9f, camera.fieldOfView, 3);
-        Program.Run("scroll -20");
-        Program.Run("frame");
-        Assert.Equal(0.1f, camera.fieldOfView, 3);
+        Assert.Equal(90f, FieldOfViewAfter("scroll 2"), 3);
+        Assert.Equal(179.9f, FieldOfViewAfter("scroll 20"), 3);
+        Assert.Equal(0.1f, FieldOfViewAfter("scroll -20"), 3);
     }
 
     [Fact]
     public void PinchZoomsAndTheWheelIsIgnoredWhereTouchIsSupported()
     {
         Program.Load();
-        Camera camera = Get<Camera>("MainCamera");
-        Program.Run("touch 100 100 -25 0 200 100 25 0");
-        Program.Run("frame");
-        Assert.Equal(55f, camera.fieldOfView, 3);
-        Program.Run("scroll 2");
-        Program.Run("frame");
-        Assert.Equal(55f, camera.fieldOfView, 3);
+        Assert.Equal(55f, FieldOfViewAfter("touch 100 100 -25 0 200 100 25 0"), 3);
+        Assert.Equal(55f, FieldOfViewAfter("scroll 2"), 3);
     }
 
     [Fact]
