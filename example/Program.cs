@@ -318,7 +318,7 @@ public static class Program
         Transform buttons = Create("QuestionButtons", questionPanel.transform).transform;
         for (int i = 0; i < 3; i++)
         {
-            Create("QuestionButton" + i, buttons);
+            Add<RtlText>("QuestionButton" + i, buttons);
         }
         Serialize(questionPanel, "buttons", buttons);
 

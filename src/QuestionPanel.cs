@@ -48,9 +48,13 @@ public class QuestionPanel : MonoBehaviour
         if (texts == null || texts.Length <= 0)
             return;
 
+        for (int i = buttons.childCount - 1; i > 0; i--)
+        {
+            Destroy(buttons.GetChild(i).gameObject);
+        }
         foreach (string text in texts)
         {
-            Destroy(buttons.GetChild(1).gameObject);
+            Instantiate(buttons.GetChild(0), buttons).GetComponent<RtlText>().text = text;
         }
     }
 

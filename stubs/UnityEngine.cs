@@ -36,6 +36,15 @@ namespace UnityEngine
             ((target as Component)?.gameObject ?? (GameObject)target).KeptOnLoad = true;
         }
 
+        // A copy of the original's object, its components and its children, under parent.
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            GameObject source = (original as Component)?.gameObject ?? original as GameObject;
+            GameObject copy = source.Clone(parent);
+            copy.name = source.name + "(Clone)";
+            return original is Component component ? (T)(Object)copy.components[source.components.IndexOf(component)] : (T)(Object)copy;
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             return GameObject.Scene.Where(o => o.activeSelf).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
@@ -94,6 +103,21 @@ namespace UnityEngine
             return Scene.FirstOrDefault(o => o.activeSelf && o.name == name);
         }
 
+        internal GameObject Clone(Transform parent)
+        {
+            GameObject copy = new GameObject(name) { activeSelf = activeSelf };
+            copy.transform.SetParent(parent);
+            foreach (Component component in components.Skip(1))
+            {
+                copy.components.Add(component.CloneFor(copy));
+            }
+            foreach (Transform child in transform.children.ToArray())
+            {
+                child.gameObject.Clone(copy.transform);
+            }
+            return copy;
+        }
+
         public void SendMessage(string methodName)
         {
             foreach (Component component in components.ToArray())
@@ -118,6 +142,13 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
+        }
+
+        internal Component CloneFor(GameObject owner)
+        {
+            Component copy = (Component)MemberwiseClone();
+            copy.gameObject = owner;
+            return copy;
         }
     }
 

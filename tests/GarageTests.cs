@@ -90,15 +90,17 @@ public class GarageTests : SceneTest
     }
 
     [Fact]
-    public void QuestionPanelShowsTheQuestionRemovesButtonsAndToggles()
+    public void QuestionPanelShowsTheQuestionAddsButtonsAndToggles()
     {
         Program.Load();
         QuestionPanel panel = Get<QuestionPanel>("QuestionPanel");
         panel.AddQuestion("سلام");
         Assert.Equal("سلام", Get<RtlText>("QuestionText").BaseText);
         Assert.Equal(TextAnchor.MiddleRight, Get<RtlText>("QuestionText").alignment);
-        panel.AddButton("yes", "no");
-        Assert.Equal(1, Program.Find("QuestionButtons").transform.childCount);
+        panel.AddButton("yes", "no", "ok");
+        Transform buttons = Program.Find("QuestionButtons").transform;
+        Assert.Equal(4, buttons.childCount);
+        Assert.Equal(new[] { "yes", "no", "ok" }, Enumerable.Range(1, 3).Select(i => buttons.GetChild(i).GetComponent<RtlText>().BaseText));
         panel.Active();
         Assert.False(panel.gameObject.activeSelf);
         panel.Active();
