@@ -47,8 +47,6 @@ public class PelakEditor : MonoBehaviour {
         }
     }
     public void Refresh() {
-        InputFields[0].text = Pelaks[Profile.SelectedCar].PlateTexts[0].BaseText;
-        InputFields[1].text = Pelaks[Profile.SelectedCar].PlateTexts[2].BaseText;
         // Resets unsaved edits only when the player could afford them; with fewer than 2 coins the
         // edited text is left as is.
         if (Profile.Coins >= 2) {
@@ -56,6 +54,8 @@ public class PelakEditor : MonoBehaviour {
                 Pelaks[Profile.SelectedCar].RefreshPelakTexts();
             }
         }
+        InputFields[0].text = Pelaks[Profile.SelectedCar].PlateTexts[0].BaseText;
+        InputFields[1].text = Pelaks[Profile.SelectedCar].PlateTexts[2].BaseText;
     }
     public void ChangeRot(Transform target) {
         // Sets an absolute rotation, replacing any rotation the target already had.

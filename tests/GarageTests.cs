@@ -156,7 +156,7 @@ public class GarageTests : SceneTest
         Get<CarShowroom>("Showroom").Coins = 5;
         editor.ChangeText1("55");
         editor.Refresh();
-        Assert.Equal("55", Get<InputField>("PlateInput1").text);
+        Assert.Equal("12", Get<InputField>("PlateInput1").text);
         Assert.Equal("12", plate.PlateTexts[0].BaseText);
     }
 
