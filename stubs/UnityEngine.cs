@@ -36,13 +36,12 @@ namespace UnityEngine
             ((target as Component)?.gameObject ?? (GameObject)target).KeptOnLoad = true;
         }
 
-        // A copy of the original's object, its components and its children, under parent.
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        // A copy of the original's object, with its components and children, under parent.
+        public static T Instantiate<T>(T original, Transform parent) where T : Component
         {
-            GameObject source = (original as Component)?.gameObject ?? original as GameObject;
-            GameObject copy = source.Clone(parent);
-            copy.name = source.name + "(Clone)";
-            return original is Component component ? (T)(Object)copy.components[source.components.IndexOf(component)] : (T)(Object)copy;
+            GameObject copy = original.gameObject.Clone(parent);
+            copy.name = original.name + "(Clone)";
+            return (T)copy.components[original.gameObject.components.IndexOf(original)];
         }
 
         public static T FindObjectOfType<T>() where T : Object
