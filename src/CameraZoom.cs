@@ -40,10 +40,10 @@ public class CameraZoom : MonoBehaviour {
         }
 		// Zoom already clamps to the same bounds; this also catches changes made outside Zoom.
 		if (zoomCamera.fieldOfView < minFieldOfView){
-			zoomCamera.fieldOfView = 0.1f;
+			zoomCamera.fieldOfView = minFieldOfView;
 		}
 		else if (zoomCamera.fieldOfView > maxFieldOfView){
-			zoomCamera.fieldOfView = 179.9f;
+			zoomCamera.fieldOfView = maxFieldOfView;
 		}
 	}
 			

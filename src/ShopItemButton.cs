@@ -51,7 +51,7 @@ public class ShopItemButton : MonoBehaviour
 
         // Starts at the delay so the first press is accepted at once; BuyItem only blocks presses
         // within purchaseDelay seconds after a purchase.
-        purchaseTimer = 5f;
+        purchaseTimer = purchaseDelay;
     }
 
     void Update()
