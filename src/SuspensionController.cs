@@ -23,10 +23,9 @@ public class SuspensionController : MonoBehaviour {
   }
 
   public void BackupValues() {
-    WheelCollider[] selected;
-    if (IsFront) selected = FrontWheels;
-    else selected = RearWheels;
-    var wheels = selected;
+    WheelCollider[] wheels;
+    if (IsFront) wheels = FrontWheels;
+    else wheels = RearWheels;
     // Snapshot sized to the selected set; ResetSuspensions indexes it by the same set, so
     // switching IsFront in between can read past its end.
     savedDistances = new float[wheels.Length];
@@ -39,10 +38,9 @@ public class SuspensionController : MonoBehaviour {
   }
 
   public void OnChangeSlider(float value) {
-    WheelCollider[] selected;
-    if (IsFront) selected = FrontWheels;
-    else selected = RearWheels;
-    var wheels = selected;
+    WheelCollider[] wheels;
+    if (IsFront) wheels = FrontWheels;
+    else wheels = RearWheels;
     foreach (var wheel in wheels) {
       wheel.suspensionDistance = value;
     }
@@ -61,10 +59,9 @@ public class SuspensionController : MonoBehaviour {
   }
 
   public void BuySuspensions() {
-    WheelCollider[] selected;
-    if (IsFront) selected = FrontWheels;
-    else selected = RearWheels;
-    var wheels = selected;
+    WheelCollider[] wheels;
+    if (IsFront) wheels = FrontWheels;
+    else wheels = RearWheels;
     // Assumes at least two wheels; an unchanged setting costs nothing and saves nothing.
     if (wheels[0].suspensionDistance == savedDistances[0] && wheels[1].suspensionDistance == savedDistances[1]) return;
     // With fewer than 20 coins the wheels revert to the snapshot instead.
