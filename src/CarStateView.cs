@@ -14,10 +14,9 @@ public class CarStateView : MonoBehaviour
     /// Objects without a Button are hidden or shown; with one, only interactable changes.
     /// SelectedCar must be a valid index into CarUnlocked.
     /// </summary>
-    public void Refresh(CarShowroom answer)
+    public void Refresh(CarShowroom showroom)
     {
-        int selected = answer.SelectedCar;
-        if (!answer.CarUnlocked[selected])
+        if (!showroom.CarUnlocked[showroom.SelectedCar])
         {
             if (button == null)
             {
