@@ -201,34 +201,34 @@ public static class StringCodec
         string resultText = string.Empty;
         using (StringReader lines = new StringReader(input))
         {
-            string rLine;
-            bool nl = false;
+            string line;
+            bool addSeparator = false;
             // ReadLine splits on \r\n, \r and \n alike and drops a trailing break, so "a\n" yields
             // one line.
-            while ((rLine = lines.ReadLine()) != null)
+            while ((line = lines.ReadLine()) != null)
             {
                 // The separator goes only between lines, never before the first.
-                if (nl)
+                if (addSeparator)
                 {
                     resultText += StringDecoder.Decode(
                         new byte[] { 194, 213, 200, 28, 98, 20, 167, 98, 7, 84, 111, 57, 160, 236, 23, 177, 134, 55, 234, 196, 199, 204, 16, 184, 79, 151, 133, 59, 175, 202, 114, 53, 11, 186, 184, 31, 176, 175, 117, 42, 152, 98, 221, 85, 105, 67, 215, 114, 249, 102, 162, 89, 119, 5, 84, 217, 177, 225, 34, 208, 233, 103, 135, 3 },
                         new byte[] { 200, 59, 89, 147, 177, 88, 30, 101, 34, 5, 225, 127, 136, 86, 38, 169, 172, 25, 109, 69, 124, 43, 239, 40, 68, 6, 210, 63, 222, 100, 115, 211, 212, 39, 90, 226, 140, 69, 123, 186, 8, 130, 214, 241, 175, 161, 191, 153, 199, 75, 197, 144, 80, 77, 74, 218, 50, 30, 143, 56, 23, 141, 5, 45 });
                 }
-                resultText += ShapeLine(rLine);
-                nl = true;
+                resultText += ShapeLine(line);
+                addSeparator = true;
             }
         }
 
         // Runs after shaping. ShapeLine keeps digit runs in their original order, so "12" becomes
         // "١٢", not "٢١". Replacing one digit at a time works because no target character is in
         // the source set.
-        char[] symbols = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
+        char[] asciiDigits = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
 
         char[] arabicDigits = { '٠', '١', '٢', '٣', '٤', '٥', '٦', '٧', '٨', '٩' };
 
-        for (int i = 0; i < symbols.Length; i++)
+        for (int i = 0; i < asciiDigits.Length; i++)
         {
-            resultText = resultText.Replace(symbols[i], arabicDigits[i]);
+            resultText = resultText.Replace(asciiDigits[i], arabicDigits[i]);
         }
         return resultText;
     }
@@ -241,8 +241,8 @@ public static class StringCodec
     public static string ShapeLine(string input)
     {
         char[] characters = input.ToCharArray();
-        char po;
-        List<char> persianChar = new List<char>();
+        char form;
+        List<char> otherChars = new List<char>();
         List<char> outputString = new List<char>();
         for (int i = 0; i < characters.Length; i++)
         {
@@ -253,22 +253,22 @@ public static class StringCodec
             {
                 // Neighbours come from the raw input, not from shaped output. At the line edges 0
                 // is passed, which has no joining entry and so counts as non-joining.
-                po = GetPresentationForm(i == 0 ? 0 : Convert.ToInt32(characters[i - 1]), Convert.ToInt32(characters[i]), i == characters.Length - 1 ? 0 : Convert.ToInt32(characters[i + 1]));
+                form = GetPresentationForm(i == 0 ? 0 : Convert.ToInt32(characters[i - 1]), Convert.ToInt32(characters[i]), i == characters.Length - 1 ? 0 : Convert.ToInt32(characters[i + 1]));
                 // The pending non-letter run is reversed here so that the final whole-list
                 // reversal restores its order.
-                persianChar.Reverse();
-                outputString.AddRange(persianChar);
-                outputString.Add(po);
-                persianChar.Clear();
+                otherChars.Reverse();
+                outputString.AddRange(otherChars);
+                outputString.Add(form);
+                otherChars.Clear();
             }
             else
             {
-                persianChar.Add(characters[i]);
+                otherChars.Add(characters[i]);
             }
         }
         // Flushes the run after the last letter the same way.
-        persianChar.Reverse();
-        outputString.AddRange(persianChar);
+        otherChars.Reverse();
+        outputString.AddRange(otherChars);
         outputString.Reverse();
         return new string(outputString.ToArray());
     }
@@ -282,27 +282,27 @@ public static class StringCodec
     {
         int beforeSelect = 0;
         int afterSelect = 0;
-        if (JoiningTypes.TryGetValue(before, out int[] selectValue))
+        if (JoiningTypes.TryGetValue(before, out int[] joining))
         {
-            beforeSelect = selectValue[0];
+            beforeSelect = joining[0];
         }
         else
         {
             beforeSelect = 0;
         }
-        if (JoiningTypes.TryGetValue(after, out selectValue))
+        if (JoiningTypes.TryGetValue(after, out joining))
         {
-            afterSelect = selectValue[1];
+            afterSelect = joining[1];
         }
         else
         {
             afterSelect = 0;
         }
-        if (PresentationForms.TryGetValue(c, out int[] outputCharArray))
+        if (PresentationForms.TryGetValue(c, out int[] forms))
         {
             // Taking [0] is exact because every table value lies in the Basic Multilingual Plane,
             // which gives a single char.
-            return char.ConvertFromUtf32(outputCharArray[beforeSelect + afterSelect * 2])[0];
+            return char.ConvertFromUtf32(forms[beforeSelect + afterSelect * 2])[0];
         }
         // Code points without a shape entry are returned unchanged.
         return char.ConvertFromUtf32(c)[0];
